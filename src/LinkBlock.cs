@@ -1,0 +1,96 @@
+using UnityEngine;
+
+/// <summary>
+/// A paired tile: each tap on it or growth of it changes its link the same way, and both tiles grow
+/// their own BlockList.
+/// </summary>
+public class LinkBlock : Block
+{
+    public LinkBlock link;
+    bool flag;
+    protected override void Start()
+    {
+        base.Start();
+        flag = true;
+    }
+    public override void onToBig()
+    {
+        
+        
+        // Both tiles grow, but neither goes on to the tiles in its BlockList; the link's own
+        // onToBig is not called, so this does not recurse.
+        link.onLinkedToBig();
+        onLinkedToBig();
+      
+    }
+
+    public override void onTosmall()
+    {
+        BlockSet.LastSattu();
+        link.onLinkedTosmall();
+        onLinkedTosmall();
+        // flag ends as the value set by this tile's own shrink: false when it was already small,
+        // which skips the success check. If the link is small and this one is not, the snapshot is
+        // popped but the move still happens.
+        if (flag) {
+            BlockSet.CheckSuccess();
+        }
+        
+       
+    }
+
+
+
+    public void onLinkedTosmall()
+    {
+        switch (statu) {
+            case Statu.small:
+                an_2.SetTrigger("none");
+                MonoSingleton<AudioManager>.Instance().PlaySound(12);
+                flag = false;
+                // Removes the snapshot pushed in onTosmall; if both linked tiles are small, this
+                // runs twice.
+                BlockSet.StackPop();
+                return;
+            case Statu.mid:
+                an_1.SetTrigger("min");
+                an_2.SetTrigger("m2s");
+                MonoSingleton<AudioManager>.Instance().PlaySound(11);
+                statu = Statu.small;
+                break;
+            case Statu.big:
+                an_1.SetTrigger("min");
+                an_2.SetTrigger("b2m");
+                MonoSingleton<AudioManager>.Instance().PlaySound(11);
+                statu = Statu.mid;
+                break;
+        }
+        flag = true;
+        for (int i = 0; i < BlockList.Count; i++)
+        {
+            BlockList[i].onToBig();
+        }
+    }
+
+    public void onLinkedToBig()
+    {
+        switch (statu)
+        {
+            case Statu.small:
+                an_1.SetTrigger("max");
+                an_2.SetTrigger("s2m");
+                statu = Statu.mid;
+                return;
+            case Statu.mid:
+                an_1.SetTrigger("max");
+                an_2.SetTrigger("m2b");
+                statu = Statu.big;
+                break;
+            case Statu.big:
+                an_1.SetTrigger("max");
+                an_2.SetTrigger("nb");
+                return;
+
+        }
+    }
+}
