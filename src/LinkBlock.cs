@@ -29,11 +29,12 @@ public class LinkBlock : Block
         BlockSet.LastSattu();
         link.onLinkedTosmall();
         onLinkedTosmall();
-        // flag ends as the value set by this tile's own shrink: false when it was already small,
-        // which skips the success check. If the link is small and this one is not, the snapshot is
-        // popped but the move still happens.
-        if (flag) {
+        // The tap counts when either tile shrank; only when neither did is its snapshot removed.
+        if (flag || link.flag) {
             BlockSet.CheckSuccess();
+        }
+        else {
+            BlockSet.StackPop();
         }
         
        
@@ -48,9 +49,6 @@ public class LinkBlock : Block
                 an_2.SetTrigger("none");
                 MonoSingleton<AudioManager>.Instance().PlaySound(12);
                 flag = false;
-                // Removes the snapshot pushed in onTosmall; if both linked tiles are small, this
-                // runs twice.
-                BlockSet.StackPop();
                 return;
             case Statu.mid:
                 an_1.SetTrigger("min");

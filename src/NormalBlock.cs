@@ -1,0 +1,6 @@
+/// <summary>
+/// The plain tile.
+/// </summary>
+public class NormalBlock : Block
+{
+}
