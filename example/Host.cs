@@ -43,7 +43,7 @@ public static class Host
         HelpBlockSet help = Object.FindObjectOfType<HelpBlockSet>();
         BlockSet set = help == null ? Object.FindObjectOfType<BlockSet>() : null;
         LevelPanel panel = Object.FindObjectOfType<LevelPanel>();
-        Transform tiles = help != null ? help.tran : set?.tran;
+        Transform tiles = Tiles(help);
         float n = 0;
         bool number = words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out n);
         switch (words.FirstOrDefault()) {
@@ -93,7 +93,7 @@ public static class Host
         if (help != null) {
             screen += "  Tutorial, hint: " + help.Help.GetComponent<Animator>().trigger;
         }
-        Transform tiles = help != null ? help.tran : Object.FindObjectOfType<BlockSet>()?.tran;
+        Transform tiles = Tiles(help);
         if (tiles == null) {
             return screen;
         }
@@ -107,6 +107,14 @@ public static class Host
             }
         }
         return screen;
+    }
+
+    /// <summary>
+    /// The tiles on screen: the tutorial step's while the tutorial runs, else the level's.
+    /// </summary>
+    static Transform Tiles(HelpBlockSet help)
+    {
+        return help != null ? help.tran : Object.FindObjectOfType<BlockSet>()?.tran;
     }
 
     static void StartScene()
