@@ -66,13 +66,15 @@ public class BlockSet : MonoBehaviour
         success = true;
         Level++;
         GameSettings.Instance.selectedlevel=Level;
-        // Progress is stored only when it passes the best level reached, and only up to 80.
-        // Clearing level 5 makes Level 6, which marks LevelList[4] and LockList[5]; both lists
-        // must have at least 80 entries.
-        if (Level>GameSettings.Instance.levelsettings.Level && Level<=80) {
+        // Progress is stored only when it passes the best level reached. Clearing level 5 makes
+        // Level 6, which marks LevelList[4] and LockList[5]; clearing level 80 marks LevelList[79]
+        // alone, as there is no level 81 to open.
+        if (Level>GameSettings.Instance.levelsettings.Level && Level<=81) {
             GameSettings.Instance.levelsettings.Level = Level;
             GameSettings.Instance.levelsettings.LevelList[Level - 2] = true;
-            GameSettings.Instance.levelsettings.LockList[Level - 1] = true;
+            if (Level<=80) {
+                GameSettings.Instance.levelsettings.LockList[Level - 1] = true;
+            }
             GameSettings.Instance.SaveToJSON(SavedSettingsPath);
         }
         

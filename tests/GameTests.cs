@@ -126,7 +126,8 @@ public class GameTests
             Assert.Equal(new[] { Statu.small, Statu.mid, Statu.mid }, States());
         }
         tiles[0].statu = Statu.big;
-        Host.Command("tap 1");
+        tiles[1].statu = Statu.small;
+        Host.Command("tap 2");
         Assert.Equal(new[] { Statu.mid, Statu.small, Statu.big }, States());
         Assert.Equal("clear", Sound());
     }
