@@ -32,19 +32,19 @@ public abstract class Block : MonoBehaviour {
         switch (statu) {
             case Statu.small:
                 an_2.SetTrigger("none");
-                MonoSingleton<AudioManager>.Instance().PlaySound(12);
+                AudioManager.Instance().PlaySound(12);
                 // A small tile cannot shrink, so the snapshot just pushed is removed and no
                 // success check runs.
                 BlockSet.StackPop();
                 return;
             case Statu.mid:
-                MonoSingleton<AudioManager>.Instance().PlaySound(11);
+                AudioManager.Instance().PlaySound(11);
                 an_1.SetTrigger("min");
                 an_2.SetTrigger("m2s");           
                 statu = Statu.small;         
                 break;
             case Statu.big:
-                MonoSingleton<AudioManager>.Instance().PlaySound(11);
+                AudioManager.Instance().PlaySound(11);
                 an_1.SetTrigger("min");
                 an_2.SetTrigger("b2m");
                 statu = Statu.mid;

@@ -78,7 +78,7 @@ public class BlockSet : MonoBehaviour
             GameSettings.Instance.SaveToJSON(SavedSettingsPath);
         }
         
-        MonoSingleton<AudioManager>.Instance().PlaySound(13);
+        AudioManager.Instance().PlaySound(13);
         for (int i = 0; i < tran.childCount; i++) {
             tran.GetChild(i).GetComponent<BoxCollider2D>().enabled=false;
             tran.GetChild(i).GetComponent<Block>().onBreak();
@@ -124,7 +124,7 @@ public class BlockSet : MonoBehaviour
 
     public void TurnBack()
     {
-        MonoSingleton<AudioManager>.Instance().PlaySound(10);
+        AudioManager.Instance().PlaySound(10);
         if (BackList.Count>0) {
             List<Statu> temp = BackList.Pop();
             // Once solved, the snapshot is still popped but not applied.
@@ -139,7 +139,7 @@ public class BlockSet : MonoBehaviour
 
     public void Reset()
     {
-        MonoSingleton<AudioManager>.Instance().PlaySound(10);
+        AudioManager.Instance().PlaySound(10);
         if (!success) {
             string LevelName = "Lv" + Level.ToString();
             // Assumes the level prefab is the only child, so child 0 is the one to remove; Destroy
@@ -277,14 +277,14 @@ public class BlockSet : MonoBehaviour
     
     public void onHelp()
     {
-        MonoSingleton<AudioManager>.Instance().PlaySound(10);
+        AudioManager.Instance().PlaySound(10);
         if (!success) {
             SceneManager.LoadScene("Help");
         }
     }
     public void onBack()
     {
-        MonoSingleton<AudioManager>.Instance().PlaySound(10);
+        AudioManager.Instance().PlaySound(10);
         UnityEngine.SceneManagement.SceneManager.LoadScene("StartScene");
     }
     

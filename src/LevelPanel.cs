@@ -24,13 +24,13 @@ public class LevelPanel : MonoBehaviour
     /// </summary>
     public void onChoose(int level)
     {
-        MonoSingleton<AudioManager>.Instance().PlaySound(10);
+        AudioManager.Instance().PlaySound(10);
         GameSettings.Instance.selectedlevel = level;
         if (GameSettings.Instance.levelsettings.LockList[level - 1]) {
             SceneManager.LoadScene("GameScene");
         }
         else {
-            MonoSingleton<AdManager>.Instance().ShowAd("YOUR_TGSDK_SCENE_ID");
+            AdManager.Instance().ShowAd("YOUR_TGSDK_SCENE_ID");
         }
     }
 }

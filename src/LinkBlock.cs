@@ -47,19 +47,19 @@ public class LinkBlock : Block
         switch (statu) {
             case Statu.small:
                 an_2.SetTrigger("none");
-                MonoSingleton<AudioManager>.Instance().PlaySound(12);
+                AudioManager.Instance().PlaySound(12);
                 flag = false;
                 return;
             case Statu.mid:
                 an_1.SetTrigger("min");
                 an_2.SetTrigger("m2s");
-                MonoSingleton<AudioManager>.Instance().PlaySound(11);
+                AudioManager.Instance().PlaySound(11);
                 statu = Statu.small;
                 break;
             case Statu.big:
                 an_1.SetTrigger("min");
                 an_2.SetTrigger("b2m");
-                MonoSingleton<AudioManager>.Instance().PlaySound(11);
+                AudioManager.Instance().PlaySound(11);
                 statu = Statu.mid;
                 break;
         }

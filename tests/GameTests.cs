@@ -38,7 +38,7 @@ public class GameTests
 
     static Statu[] States() { return Tiles().Select(b => b.statu).ToArray(); }
 
-    static string Sound() { return MonoSingleton<AudioManager>.Instance().source.clip.name; }
+    static string Sound() { return AudioManager.Instance().source.clip.name; }
 
     [Fact]
     public void ChoosingAnOpenLevelStartsItAndBackReturns()
