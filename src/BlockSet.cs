@@ -186,7 +186,7 @@ public class BlockSet : MonoBehaviour
             StartCoroutine("InitBlock");
         }
         else {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("StartScene");
+            SceneManager.LoadScene("StartScene");
         }
     }
 
@@ -285,7 +285,7 @@ public class BlockSet : MonoBehaviour
     public void onBack()
     {
         AudioManager.Instance().PlaySound(10);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("StartScene");
+        SceneManager.LoadScene("StartScene");
     }
     
 }

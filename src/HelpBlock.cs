@@ -37,6 +37,6 @@ public class HelpBlock : Block
         {
             BlockList[i].onToBig();
         }
-        transform.parent.parent.GetComponent < HelpBlockSet>().CheckSuccess();
+        transform.parent.parent.GetComponent<HelpBlockSet>().CheckSuccess();
     }
 }

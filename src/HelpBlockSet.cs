@@ -20,7 +20,7 @@ public class HelpBlockSet : MonoBehaviour
     }
     void Start()
     {
-        tran = transform.GetChild(0).transform;
+        tran = transform.GetChild(0);
         an = Help.GetComponent<Animator>();
     }
     public void CheckSuccess()
@@ -66,16 +66,16 @@ public class HelpBlockSet : MonoBehaviour
             case 1:
                 transform.GetChild(0).gameObject.SetActive(false);
                 transform.GetChild(1).gameObject.SetActive(true);
-                tran = transform.GetChild(1).transform;
+                tran = transform.GetChild(1);
                 break;
             case 2:
                 transform.GetChild(1).gameObject.SetActive(false);
                 transform.GetChild(2).gameObject.SetActive(true);
-                tran= transform.GetChild(2).transform;
+                tran= transform.GetChild(2);
                 break;
             case 3:
                 Help.SetActive(false);
-                this.gameObject.SetActive(false);
+                gameObject.SetActive(false);
                 GamePanel.SetActive(true);
                 // When the tutorial ends, the BlockSet loads its current level.
                 Blokset.GetComponent<BlockSet>().nextlevel();
