@@ -28,7 +28,7 @@ public abstract class Block : MonoBehaviour {
     }
     public virtual void onTosmall()
     {
-        BlockSet.LastSattu();
+        BlockSet.LastStatu();
         switch (statu) {
             case Statu.small:
                 an_2.SetTrigger("none");

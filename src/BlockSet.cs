@@ -36,7 +36,7 @@ public class BlockSet : MonoBehaviour
     /// Pushes a snapshot taken before a tap changes anything; a tap that changes nothing pops it
     /// again through StackPop.
     /// </summary>
-    public void LastSattu()
+    public void LastStatu()
     {
         List<Statu> TempList = new List<Statu>();
         for (int i = 0; i < tran.childCount; i++) {

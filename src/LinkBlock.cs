@@ -7,11 +7,11 @@ using UnityEngine;
 public class LinkBlock : Block
 {
     public LinkBlock link;
-    bool flag;
+    bool shrank;
     protected override void Start()
     {
         base.Start();
-        flag = true;
+        shrank = true;
     }
     public override void onToBig()
     {
@@ -26,11 +26,11 @@ public class LinkBlock : Block
 
     public override void onTosmall()
     {
-        BlockSet.LastSattu();
+        BlockSet.LastStatu();
         link.onLinkedTosmall();
         onLinkedTosmall();
         // The tap counts when either tile shrank; only when neither did is its snapshot removed.
-        if (flag || link.flag) {
+        if (shrank || link.shrank) {
             BlockSet.CheckSuccess();
         }
         else {
@@ -48,7 +48,7 @@ public class LinkBlock : Block
             case Statu.small:
                 an_2.SetTrigger("none");
                 AudioManager.Instance().PlaySound(12);
-                flag = false;
+                shrank = false;
                 return;
             case Statu.mid:
                 an_1.SetTrigger("min");
@@ -63,7 +63,7 @@ public class LinkBlock : Block
                 statu = Statu.mid;
                 break;
         }
-        flag = true;
+        shrank = true;
         for (int i = 0; i < BlockList.Count; i++)
         {
             BlockList[i].onToBig();
